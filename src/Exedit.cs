@@ -181,7 +181,7 @@ namespace AviUtlExedit_ConstChanger
 				// from its last position to the pattern end.
 				skip[pat[i]] = p_len - i - 1;
 			}
-			for( ; i < s_len; )
+			for( i = p_len - 1; i < s_len; )
 			{
 				int j0 = i;
 				// Compares right to left, moving i back with j; i is the match start once j
@@ -743,9 +743,9 @@ namespace AviUtlExedit_ConstChanger
 			}
 			public int GetHeight()
 			{
-				// The height is kept negated: typing 12 gives -12, and unparsable input returns
-				// the stored value negated.
-				return -GetTextboxNumber( tbHeight, Height );
+				// The height is kept negated: typing 12 gives -12, and unparsable input keeps
+				// the stored value.
+				return -GetTextboxNumber( tbHeight, -Height );
 			}
 			public void SetHeight( int height, bool isUpdate = false )
 			{
@@ -795,11 +795,11 @@ namespace AviUtlExedit_ConstChanger
 			}
 			public void SetAlpha( double Alpha )
 			{
-				// Zero and negative alphas are ignored; the product is truncated, so 0.505 becomes
-				// 50.
+				// Zero and negative alphas are ignored; the product is rounded to the nearest
+				// percent, so 0.29 stays 29.
 				if( Alpha > 0.0 )
 				{
-					uint Percentage = (uint)( Alpha * 100 );
+					uint Percentage = (uint)Math.Round( Alpha * 100 );
 					SetValue( Percentage );
 				}
 			}

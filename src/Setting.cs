@@ -12,7 +12,7 @@ namespace AviUtlExedit_ConstChanger
 		public static readonly Size TextLabelSize = new Size( 112, 16 );
 		public static readonly Size TextBoxSize = new Size( 56, 19 );
 
-		public static readonly string[] ObjectName = new string[] { "メディアオブジェクト", "フィルタオブジェクト", "音声オブジェクト", "音声フィルタ", "制御オブジェクト" };
+		public static readonly string[] ObjectName = new string[] { "メディアオブジェクト", "音声オブジェクト", "フィルタオブジェクト", "音声フィルタ", "制御オブジェクト" };
 		public static readonly string ObjectDesc_Invisible = "非表示オブジェクト";
 		public static readonly string ObjectDesc_Clipping = "クリッピングオブジェクト";
 
