@@ -114,7 +114,7 @@ namespace AviUtlExedit_ConstChanger.Tests
 		}
 
 		[Fact]
-		public void VersionMarkerIsFoundAnywhereAndItsAbsenceGivesNoVersion()
+		public void FileFindsTheVersionMarkerAnywhereAndReportsFailures()
 		{
 			byte[] marker = { 0x8a, 0x67, 0x92, 0xa3, 0x95, 0xd2, 0x8f, 0x57, 0x20, 0x76, 0x65, 0x72, 0x73, 0x69, 0x6f, 0x6e, 0x20 };
 			File.WriteAllBytes( Temp, marker.Concat( new byte[] { (byte)'v', (byte)'1', 0 } ).ToArray() );
