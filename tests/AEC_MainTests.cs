@@ -188,11 +188,12 @@ namespace AviUtlExedit_ConstChanger.Tests
 			object forms = typeof( AEC_Main ).GetField( "FormObj", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( Form );
 			Exedit.Form_LayerHide hide = (Exedit.Form_LayerHide)forms.GetType().GetField( "LayerHide" ).GetValue( forms );
 
-			foreach( double alpha in new double[] { 0.29, 0.57, 0.58 } )
-			{
-				hide.SetAlpha( alpha );
-				Assert.Equal( ( alpha * 100 ).ToString( "0" ), Boxes()[LayerHide].Text );
-			}
+			hide.SetAlpha( 0.29 );
+			Assert.Equal( "29", Boxes()[LayerHide].Text );
+			hide.SetAlpha( 0.57 );
+			Assert.Equal( "57", Boxes()[LayerHide].Text );
+			hide.SetAlpha( 0.58 );
+			Assert.Equal( "58", Boxes()[LayerHide].Text );
 		}
 	}
 }
