@@ -550,7 +550,7 @@ namespace AviUtlExedit_ConstChanger
 		//ファイル→終了
 		private void Menu_Main_File_Exit_Click(object sender, System.EventArgs e)
 		{
-			Environment.Exit(0);
+			Application.Exit();
 		}
 		//ヘルプ→バージョン情報
 		private void Menu_Main_Help_Version_Click(object sender, System.EventArgs e)

@@ -70,6 +70,17 @@ namespace AviUtlExedit_ConstChanger.Tests
 		}
 
 		[Fact]
+		public void ExitMenuClosesTheWindow()
+		{
+			Form.Show();
+			ToolStripMenuItem file = (ToolStripMenuItem)Form.MainMenuStrip.Items[0];
+
+			file.DropDownItems.OfType<ToolStripMenuItem>().Last().PerformClick();
+
+			Assert.True( Form.IsDisposed );
+		}
+
+		[Fact]
 		public void TimelineHeightMenuChecksOneItemAndRedrawsAtThatHeight()
 		{
 			ToolStripMenuItem timeline = (ToolStripMenuItem)( (ToolStripMenuItem)Form.MainMenuStrip.Items[1] ).DropDownItems[0];
