@@ -133,6 +133,8 @@ namespace AviUtlExedit_ConstChanger
 					Brush brush = new SolidBrush(DwColToSysCol(center));
 					g.FillRectangle(brush, r2);
 					g.DrawRectangle(pen, r2);
+					pen.Dispose();
+					brush.Dispose();
 					r2.X += LayerLink_Width;
 				}
 				if (clipping)
@@ -144,11 +146,17 @@ namespace AviUtlExedit_ConstChanger
 					Brush brush = new SolidBrush(DwColToSysCol(center));
 					g.FillRectangle(brush, r2);
 					g.DrawRectangle(pen, r2);
+					pen.Dispose();
+					brush.Dispose();
 					r2.X += LayerClipping_Width;
 				}
 				i++;
 			}
 			while (y1 <= height);
+			BlackPen.Dispose();
+			WhitePen.Dispose();
+			HideBackground.Dispose();
+			GrayPen.Dispose();
 			g.Dispose();
 		}
 		/// <summary>
@@ -177,6 +185,9 @@ namespace AviUtlExedit_ConstChanger
 			Rectangle rect2 = new Rectangle(new Point(rect.X, rect.Y), new Size(rect.Width, rect.Height));
 			g.FillRectangle(brush, rect2);
 			g.DrawString(title, font, textBrush, textPoint);
+			brush.Dispose();
+			font.Dispose();
+			textBrush.Dispose();
 			g.Dispose();
 		}
 
@@ -226,6 +237,7 @@ namespace AviUtlExedit_ConstChanger
 				(int)Config.TimelineWindow.ObjectClipping.Color.G,
 				(int)Config.TimelineWindow.ObjectClipping.Color.B));
 			g.FillRectangle(brush, rect2);
+			brush.Dispose();
 			g.Dispose();
 		}
 
@@ -277,6 +289,7 @@ namespace AviUtlExedit_ConstChanger
 				//プレビューを初期化
 				if (Preview.Image != null)
 					Preview.Image.Dispose();
+				Preview.Image = null;
 				bmp = new Bitmap(PreviewPicBoxSize.Width, PreviewPicBoxSize.Height);
 				Preview.Image = bmp;
 			}
@@ -500,7 +513,7 @@ namespace AviUtlExedit_ConstChanger
 				FormObj.Objects[i].SetColor(Default, true);
 				Config.TimelineWindow.Objects[i] = Default;
 			}
-			ReadConfig("Default.xml");
+			ReadConfig(Path.Combine(Application.StartupPath, "Default.xml"));
 
 			UpdatePreview();
 
@@ -762,7 +775,6 @@ namespace AviUtlExedit_ConstChanger
 			if (f.ShowDialog() == DialogResult.OK)
 			{
 				ReadExedit(f.FileName);
-				ExeditFileOpened();
 				return true;
 			}
 			return false;
@@ -819,20 +831,21 @@ namespace AviUtlExedit_ConstChanger
 		private void ReadExedit(string FileName)
 		{
 			ExeditData = new Exedit.File(FileName);
-			ExeditFileOpened();
+			Menu_Main_File_Save.Enabled = false;
 			string Version = ExeditData.GetVersion();
 			if (Version == null)
 			{
 				MessageBox.Show(this, ErrorMessage.ReadExedit_NoExedit, "AviUtl Exedit ConstChanger", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
-			object tmpAddress = ReadXML(typeof(Exedit.Address), @"Config\" + Version + ".xml");
+			object tmpAddress = ReadXML(typeof(Exedit.Address), Path.Combine(Application.StartupPath, @"Config\" + Version + ".xml"));
 			if (tmpAddress == null)
 			{
 				MessageBox.Show(this, Version + ErrorMessage.ReadExedit_Unsupport, "AviUtl Exedit ConstChanger", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 			this.Address = (Exedit.Address)tmpAddress;
+			ExeditFileOpened();
 			
 			Config.TimelineWindow.ScaleColor = ExeditData_ReadUIntList((uint[])Address.TimelineWindow.ScaleColor);
 			Config.TimelineWindow.LayerNameWidth = (uint)ExeditData.ReadByte(Address.TimelineWindow.LayerNameWidth);
@@ -892,7 +905,8 @@ namespace AviUtlExedit_ConstChanger
 		private void WriteConfig(string FileName)
 		{
 			UpdateConfig();
-			WriteXML(typeof(Exedit.Config), FileName, Config);
+			if (!WriteXML(typeof(Exedit.Config), FileName, Config))
+				MessageBox.Show(ErrorMessage.WriteExedit_Failed, "AviUtl Exedit ConstChanger", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		/// <summary>

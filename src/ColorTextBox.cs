@@ -7,8 +7,8 @@ namespace AviUtlExedit_ConstChanger
 		uint Color;
 
 		/// <summary>
-		/// Parses hexadecimal, returning -1 for empty text and -2 for invalid text; other
-		/// exceptions are logged and rethrown.
+		/// Parses hexadecimal, returning -1 for empty text and -2 for invalid text, a minus sign
+		/// included; other exceptions are logged and rethrown.
 		/// </summary>
 		int HexToInt32( string str )
 		{
@@ -19,6 +19,9 @@ namespace AviUtlExedit_ConstChanger
 				return Convert.ToInt32( str, 16 );
 			}
 			catch( FormatException )
+			{
+			}
+			catch( ArgumentException )
 			{
 			}
 			catch( Exception e )

@@ -67,6 +67,20 @@ namespace AviUtlExedit_ConstChanger.Tests
 		{
 			Assert.Equal( DefaultBoxes, BoxTexts() );
 			Assert.NotNull( PreviewImage() );
+
+			// Started from another folder, it still reads Default.xml from beside the exe.
+			string folder = Directory.GetCurrentDirectory();
+			Directory.SetCurrentDirectory( Path.GetTempPath() );
+			try
+			{
+				Form.Dispose();
+				Form = new AEC_Main();
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory( folder );
+			}
+			Assert.Equal( DefaultBoxes, BoxTexts() );
 		}
 
 		[Fact]
@@ -146,12 +160,14 @@ namespace AviUtlExedit_ConstChanger.Tests
 			boxes[0].Text = "123ABC";
 			boxes[1].Text = "";
 			boxes[2].Text = "XYZ";
+			boxes[3].Text = "-";
 			boxes[LayerHeightLarge].Text = "";
 			boxes[LayerHeightLarge + 1].Text = "ab";
 
 			Assert.NotSame( before, PreviewImage() );
 			Assert.Equal( "000000", boxes[1].Text );
 			Assert.Equal( "FFFFFF", boxes[2].Text );
+			Assert.Equal( "FFFFFF", boxes[3].Text );
 			Exedit.Config saved = SavedConfig();
 			Assert.Equal( new uint[] { 0x123ABC, 0, 0xFFFFFF }, new uint[] { saved.TimelineWindow.Objects[0].Left, saved.TimelineWindow.Objects[0].Right, saved.TimelineWindow.Objects[0].Point } );
 			Assert.Equal( new uint[] { 40, 30, 20 }, saved.TimelineWindow.LayerHeight );
