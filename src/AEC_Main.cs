@@ -430,7 +430,7 @@ namespace AviUtlExedit_ConstChanger
 			//フォームドラッグ
 			this.AllowDrop = true;
 			this.DragDrop += new DragEventHandler(this.Form_DragDrop);
-			this.DragEnter += new DragEventHandler(this.ArrowFormDragEnter);
+			this.DragEnter += new DragEventHandler(this.AllowFormDragEnter);
 			//フォーム再描画
 			this.Resize += (sender, e) => UpdatePreview();
 
@@ -469,7 +469,7 @@ namespace AviUtlExedit_ConstChanger
 				top += LineSize;
 
 				//プレビュー（横幅は決まっているので後で下げる）
-				int widthTmp = top;
+				int previewTop = top;
 
 				//色表示設定
 				top = rows + Setting.TextLabelSize.Height + Setting.WindowMargin;
@@ -493,11 +493,11 @@ namespace AviUtlExedit_ConstChanger
 
 				//プレビューを配置
 				Preview = new System.Windows.Forms.PictureBox();
-				Preview.Location = new Point(left, widthTmp);
+				Preview.Location = new Point(left, previewTop);
 				Preview.Size = PreviewSize;
 				this.ClientSize = new Size(
 					Preview.Width + Setting.WindowMargin * 2,
-					widthTmp + Preview.Height + Setting.WindowMargin);
+					previewTop + Preview.Height + Setting.WindowMargin);
 				Preview.Anchor =
 					AnchorStyles.Top |
 					AnchorStyles.Bottom |
@@ -572,7 +572,7 @@ namespace AviUtlExedit_ConstChanger
 		}
 		
 		//ファイルドラッグ（ファイルのものを通す・他は弾く）
-		private void ArrowFormDragEnter(object sender, DragEventArgs e)
+		private void AllowFormDragEnter(object sender, DragEventArgs e)
 		{
 			if (e.Data.GetDataPresent(DataFormats.FileDrop))
 				e.Effect = DragDropEffects.Copy;

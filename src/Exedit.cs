@@ -460,7 +460,7 @@ namespace AviUtlExedit_ConstChanger
 			protected AEC_Main Owner;
 			protected uint[] Value;
 			protected LTextBoxs<TextBox> Box;
-			protected int j;
+			protected int Count;
 			protected bool isUpdate;
 
 			//テキストボックスから数値を取得
@@ -491,22 +491,22 @@ namespace AviUtlExedit_ConstChanger
 			}
 			public void SetValue( uint[] value )
 			{
-				for( int i = 0; i < j; i++ )
+				for( int i = 0; i < Count; i++ )
 					SetValue( value[i], i );
 			}
 			public uint GetValue( int i )
 			{
 				// An out-of-range index reads slot 0 rather than throwing.
-				if( i < 0 || j <= i ) i = 0;
+				if( i < 0 || Count <= i ) i = 0;
 				return Value[i];
 			}
-			public void SetValue( uint height, int i )
+			public void SetValue( uint value, int i )
 			{
 				// Out-of-range indexes are ignored.
-				if( i < 0 || j <= i ) return;
+				if( i < 0 || Count <= i ) return;
 				isUpdate = false;
-				Value[i] = height;
-				Box.Box[i].Text = height.ToString();
+				Value[i] = value;
+				Box.Box[i].Text = value.ToString();
 				isUpdate = true;
 			}
 
@@ -514,7 +514,7 @@ namespace AviUtlExedit_ConstChanger
 			{
 				this.Owner = Owner;
 
-				j = BoxCount;
+				Count = BoxCount;
 				Value = new uint[BoxCount];
 
 				Box = new LTextBoxs<TextBox>( Owner, title, x, y, BoxCount );
@@ -538,7 +538,7 @@ namespace AviUtlExedit_ConstChanger
 			protected AEC_Main Owner;
 			protected Type Color;
 			protected LTextBoxs<ColorTextBox> Box;
-			protected int k;
+			protected int Count;
 			protected bool isUpdate;
 
 			public abstract Type GetColor();
@@ -563,7 +563,7 @@ namespace AviUtlExedit_ConstChanger
 			{
 				this.Owner = Owner;
 
-				k = BoxCount;
+				Count = BoxCount;
 				Color = new Type();
 				Box = new LTextBoxs<ColorTextBox>( Owner, title, x, y, BoxCount );
 				EventHandler eh = new EventHandler( TextBox_TextChanged );
@@ -873,11 +873,11 @@ namespace AviUtlExedit_ConstChanger
 			}
 			void AnalysisVersion()
 			{
-				byte[] Version_utf8 = new byte[] { 0x8a, 0x67, 0x92, 0xa3, 0x95, 0xd2, 0x8f, 0x57, 0x20, 0x76, 0x65, 0x72, 0x73, 0x69, 0x6f, 0x6e, 0x20 };
-				int Pos = Exedit.SearchBM( Data, Version_utf8 );
+				byte[] VersionMarker = new byte[] { 0x8a, 0x67, 0x92, 0xa3, 0x95, 0xd2, 0x8f, 0x57, 0x20, 0x76, 0x65, 0x72, 0x73, 0x69, 0x6f, 0x6e, 0x20 };
+				int Pos = Exedit.SearchBM( Data, VersionMarker );
 				// Version text starts right after the marker and ends at the next zero byte.
 				if( Pos < 0 ) return;
-				Pos += Version_utf8.Length;
+				Pos += VersionMarker.Length;
 				int i = 0;
 				while( Data[Pos + i] != 0 ) ++i;
 				char[] ch = new char[i];
