@@ -182,8 +182,7 @@ namespace AviUtlExedit_ConstChanger
 			SolidBrush textBrush = new SolidBrush(DwColToSysCol(titleColor));
 			Point textPoint = new Point(rect.X + 3, rect.Y + (rect.Height - ObjectTextSize) / 2 + 1);
 			//描画
-			Rectangle rect2 = new Rectangle(new Point(rect.X, rect.Y), new Size(rect.Width, rect.Height));
-			g.FillRectangle(brush, rect2);
+			g.FillRectangle(brush, rect);
 			g.DrawString(title, font, textBrush, textPoint);
 			brush.Dispose();
 			font.Dispose();
@@ -233,9 +232,9 @@ namespace AviUtlExedit_ConstChanger
 			Rectangle rect2 = new Rectangle(rect.X, rect.Y + rect.Height + height, rect.Width, -height);
 			Graphics g = Graphics.FromImage(bmp);
 			Brush brush = new SolidBrush(Color.FromArgb(
-				(int)Config.TimelineWindow.ObjectClipping.Color.R,
-				(int)Config.TimelineWindow.ObjectClipping.Color.G,
-				(int)Config.TimelineWindow.ObjectClipping.Color.B));
+				Config.TimelineWindow.ObjectClipping.Color.R,
+				Config.TimelineWindow.ObjectClipping.Color.G,
+				Config.TimelineWindow.ObjectClipping.Color.B));
 			g.FillRectangle(brush, rect2);
 			brush.Dispose();
 			g.Dispose();
@@ -644,7 +643,7 @@ namespace AviUtlExedit_ConstChanger
 		{
 			RGBColor r = new RGBColor();
 			for (int i = 0; i < r.Length; i++)
-				r[i] = (byte)ExeditData.ReadByte(address[i]);
+				r[i] = ExeditData.ReadByte(address[i]);
 			return r;
 		}
 
@@ -686,7 +685,7 @@ namespace AviUtlExedit_ConstChanger
 		private void ExeditData_WriteObjectColor(Exedit.Address.tagObjects objects, Exedit.Config config)
 		{
 			for (int i = 0; i < config.TimelineWindow.Objects.Length; i++)
-				ExeditData_WriteObjectColor(Address.TimelineWindow.ObjectsColor[i], Config.TimelineWindow.Objects[i]);
+				ExeditData_WriteObjectColor(objects[i], config.TimelineWindow.Objects[i]);
 		}
 
 		/// <summary>
@@ -848,7 +847,7 @@ namespace AviUtlExedit_ConstChanger
 			ExeditFileOpened();
 			
 			Config.TimelineWindow.ScaleColor = ExeditData_ReadUIntList((uint[])Address.TimelineWindow.ScaleColor);
-			Config.TimelineWindow.LayerNameWidth = (uint)ExeditData.ReadByte(Address.TimelineWindow.LayerNameWidth);
+			Config.TimelineWindow.LayerNameWidth = ExeditData.ReadByte(Address.TimelineWindow.LayerNameWidth);
 			Config.TimelineWindow.LayerHeight = ExeditData_ReadUIntList((uint[])Address.TimelineWindow.LayerHeight);
 			Config.TimelineWindow.LayerLink = ExeditData_ReadBorderColor(Address.TimelineWindow.LayerLink);
 			Config.TimelineWindow.LayerClipping = ExeditData_ReadBorderColor(Address.TimelineWindow.LayerClipping);
@@ -857,7 +856,7 @@ namespace AviUtlExedit_ConstChanger
 			Config.TimelineWindow.ObjectNameColor = new Exedit.ObjectNameColor(ExeditData_ReadUIntList((uint[])Address.TimelineWindow.ObjectNameColor));
 			Config.TimelineWindow.MidPointSize = (uint)ExeditData.ReadInt(Address.TimelineWindow.MidPointSize, false);
 			Config.TimelineWindow.ObjectClipping.Color = ExeditData_ReadRGBColor(Address.TimelineWindow.ObjectClipping.Color);
-			Config.TimelineWindow.ObjectClipping.Height = (int)ExeditData.ReadChar(Address.TimelineWindow.ObjectClipping.Height);
+			Config.TimelineWindow.ObjectClipping.Height = ExeditData.ReadChar(Address.TimelineWindow.ObjectClipping.Height);
 			Config.TimelineWindow.BPMGridColor = new Exedit.BPMGridColor(ExeditData_ReadUIntList((uint[])Address.TimelineWindow.BPMGridColor));
 
 			UpdateConfig(Config);

@@ -41,8 +41,6 @@ namespace AviUtlExedit_ConstChanger
 			// rewritten to that value.
 			if( color == -1 )
 				color = 0;
-			else if( color > 0xffffff )
-				color = 0xffffff;
 			else
 				color = 0xffffff;
 			return false;
