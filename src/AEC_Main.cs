@@ -414,7 +414,7 @@ namespace AviUtlExedit_ConstChanger
 			Config = new Exedit.Config();
 			Address = new Exedit.Address();
 			FormObj.Objects = new Exedit.Form_ObjectColor[Setting.ObjectName.Length];
-			this.Text = "AviUtl Exedit ConstChanger";
+			this.Text = Info.Title;
 			Menu_Main_File_Save.Enabled = false;
 
 			//タイムラインの縦幅設定
@@ -567,7 +567,7 @@ namespace AviUtlExedit_ConstChanger
 		//ヘルプ→バージョン情報
 		private void Menu_Main_Help_Version_Click(object sender, System.EventArgs e)
 		{
-			MessageBox.Show(Info.GetInfo(), "AviUtl Exedit ConstChanger", MessageBoxButtons.OK, MessageBoxIcon.Information);
+			MessageBox.Show(Info.GetInfo(), Info.Title, MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 		
 		//ファイルドラッグ（ファイルのものを通す・他は弾く）
@@ -834,13 +834,13 @@ namespace AviUtlExedit_ConstChanger
 			string Version = ExeditData.GetVersion();
 			if (Version == null)
 			{
-				MessageBox.Show(this, ErrorMessage.ReadExedit_NoExedit, "AviUtl Exedit ConstChanger", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(this, ErrorMessage.ReadExedit_NoExedit, Info.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 			object tmpAddress = ReadXML(typeof(Exedit.Address), Path.Combine(Application.StartupPath, @"Config\" + Version + ".xml"));
 			if (tmpAddress == null)
 			{
-				MessageBox.Show(this, Version + ErrorMessage.ReadExedit_Unsupport, "AviUtl Exedit ConstChanger", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(this, Version + ErrorMessage.ReadExedit_Unsupport, Info.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
 			this.Address = (Exedit.Address)tmpAddress;
@@ -881,7 +881,7 @@ namespace AviUtlExedit_ConstChanger
 			ExeditData_WriteUIntList((uint[])Address.TimelineWindow.BPMGridColor, Config.TimelineWindow.BPMGridColor.GetList());
 
 			if (!ExeditData.WriteFile(FileName))
-				MessageBox.Show(ErrorMessage.WriteExedit_Failed, "AviUtl Exedit ConstChanger", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(ErrorMessage.WriteExedit_Failed, Info.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		/// <summary>
@@ -905,7 +905,7 @@ namespace AviUtlExedit_ConstChanger
 		{
 			UpdateConfig();
 			if (!WriteXML(typeof(Exedit.Config), FileName, Config))
-				MessageBox.Show(ErrorMessage.WriteExedit_Failed, "AviUtl Exedit ConstChanger", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show(ErrorMessage.WriteExedit_Failed, Info.Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		/// <summary>

@@ -1045,7 +1045,7 @@ namespace AviUtlExedit_ConstChanger
 				public BorderColor LayerClipping = new BorderColor();
 
 				/// <summary>オブジェクトの配色</summary>
-				public ObjectColor[] Objects = new ObjectColor[5];
+				public ObjectColor[] Objects = new ObjectColor[Setting.ObjectCount];
 				/// <summary>オブジェクト名の色</summary>
 				public ObjectNameColor ObjectNameColor = new ObjectNameColor();
 				/// <summary>オブジェクトクリッピング色</summary>
